@@ -58,6 +58,7 @@ namespace EDatevReplicatorSDDInterop
 			if (_Response != null)
 				_Response.Dispose();
 			_Response = Proxy.Instance.RequestHandler.Execute(request);
+			_ContactEnumerator = null;
 
 			return _Response.HasData;
 		}

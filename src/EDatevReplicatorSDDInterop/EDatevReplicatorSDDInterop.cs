@@ -185,6 +185,29 @@ namespace EDatevReplicatorSDDInterop
             return E_RESULT_CODES.eFALSE;
         }
 
+        /// <summary>  ICOMContactServer.GetContactAt: Retrieves the contact at position nIndex (0-based) of the walk that GetContactFirst and GetContactNext make. </summary>
+        public E_RESULT_CODES GetContactAt(int nIndex, out IECOMContact ppContact)
+        {
+            ppContact = null;
+            try
+            {
+                IECOMContact contact = nIndex < 0 ? null : _DataSourceMap.GetFirst();
+                for (int i = 0; i < nIndex && contact != null; i++)
+                    contact = _DataSourceMap.GetNext();
+                if (contact == null)
+                    return E_RESULT_CODES.eINDEXOUTOFRANGE;
+                ppContact = contact;
+                return E_RESULT_CODES.eOK;
+            }
+            catch (Exception ex)
+            {
+                ppContact = null;
+                m_strError = ex.ToString();
+                _Logger.Error(ex);
+            }
+            return E_RESULT_CODES.eFALSE;
+        }
+
         #endregion
 
 
