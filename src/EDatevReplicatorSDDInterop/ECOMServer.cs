@@ -39,7 +39,9 @@ namespace EDatevReplicatorSDDInterop
         [DllImport("User32.dll")]
         private static extern bool PostThreadMessage(uint idThread, uint Msg, UIntPtr wParam, IntPtr lParam);
 
-        [DllImport("Kernel32.dll")]
+        // Named without ".dll": Mono's own configuration maps kernel32.dll into its runtime, which
+        // has no GetCurrentThreadId.
+        [DllImport("Kernel32")]
         private static extern uint GetCurrentThreadId();
 
         private ECOMServer()
