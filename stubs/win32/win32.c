@@ -142,20 +142,16 @@ HRESULT CoCreateInstance(const GUID *rclsid, IUnknown *pUnkOuter, DWORD dwClsCon
     return hr;
 }
 
-/* ---- Ole32.dll: the calling thread's message filter ---- */
-
-static __thread IUnknown *t_messageFilter;
-
+/* ---- Ole32.dll: message filter ----
+   A message filter answers the calls that come in while its thread waits on a call into another
+   apartment. Nothing here makes such calls, so the filter is taken without keeping a reference
+   (under Mono, native code that moves a COM-callable wrapper's count through zero leaks a runtime
+   handle, which aborts the unloading of its AppDomain), and no previous filter is handed back. */
 HRESULT CoRegisterMessageFilter(IUnknown *lpMessageFilter, IUnknown **lplpMessageFilter)
 {
-    IUnknown *previous = t_messageFilter;
-    if (lpMessageFilter != NULL)
-        lpMessageFilter->lpVtbl->AddRef(lpMessageFilter);
-    t_messageFilter = lpMessageFilter;
+    (void)lpMessageFilter;
     if (lplpMessageFilter != NULL)
-        *lplpMessageFilter = previous;
-    else if (previous != NULL)
-        previous->lpVtbl->Release(previous);
+        *lplpMessageFilter = NULL;
     return S_OK;
 }
 
