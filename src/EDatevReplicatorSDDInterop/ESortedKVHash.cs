@@ -388,7 +388,7 @@ namespace EDatevReplicatorSDDInterop
                 EKVEntry kVE = (EKVEntry)lst[i];
                 //Das folgende if-Statement überspringt in der Liste alle Telefonnummern mit Spezial-Verwendungszweck,
                 //wenn gbCommunicationDetailsUseStdGl == true ist.
-                if (EGlobals.gbCommunicationDetailsUseStdGl == true && medium == KommunikationsMedium.Telefon && !helpers.IstSpezialVerwendungszweck(kVE._Verwendungszwecke, kVE.Medium))
+                if (EGlobals.gbCommunicationDetailsUseStdGl == true && medium == KommunikationsMedium.Telefon && helpers.IstSpezialVerwendungszweck(kVE._Verwendungszwecke, kVE.Medium))
                 {
                     continue;
                 }// end if
