@@ -118,7 +118,8 @@ namespace EDatevReplicatorSDDInterop
 							sAddition = (string)element.Element(_nameSpace + "Adressart");
 							if (sAddition == "PF")
 								sAddition = "Postfach ";
-							sAddition = "";
+							else
+								sAddition = "";
 						}
 						return sAddition + (string)element.Element(_nameSpace + strProperty);
 					}
