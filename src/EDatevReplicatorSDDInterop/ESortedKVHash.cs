@@ -162,13 +162,12 @@ namespace EDatevReplicatorSDDInterop
 
         /// <summary>
         /// Cuts every kind down to its cap (12 phones, 2 faxes, 3 e-mails, 1 web address) and moves
-        /// the rest into a new group under the same display name. It then recurses on this group,
-        /// whose lists are already within the caps, so the recursion stops after one more call.
+        /// the rest into a new group under the same display name, which it then cuts in turn.
         /// </summary>
         public void SubstractOdds(int iDepth, ref Hashtable hsh)
         {
-            // _iDepth grows with every call: with iDepth 0 it stays 1, and the recursive call then
-            // adds 1 more to make it 2.
+            // A group's depth is one more than the iDepth it is given, so the groups split off one
+            // after another are keyed 1 + iDepth, 2 + iDepth and so on.
             _iDepth += iDepth;
             ESortedKVItemGoup ski;
             ski = new ESortedKVItemGoup(_strDispayname);
@@ -217,13 +216,11 @@ namespace EDatevReplicatorSDDInterop
                 bStop = true;
             }// end if
 
-            // The overflow group is stored under the current depth. Groups from different sources
-            // share the same depths, so a later group overwrites an earlier one in hsh. An
-            // overflow group is never split again, so it can hold more than the caps allow.
+            // The overflow group is stored under the current depth and cut in turn.
             if (bStop)
             {
                 hsh[_iDepth] = ski;
-                SubstractOdds(_iDepth, ref hsh);
+                ski.SubstractOdds(_iDepth, ref hsh);
             }// end if
         }// end method
 
@@ -315,9 +312,10 @@ namespace EDatevReplicatorSDDInterop
             Hashtable hshNew = new Hashtable();
 
             //Überflüssige Telefonnummern, Faxnummern, E-Mails etc. in neue Keys einsortieren
+            // Each group's overflow groups are keyed after those already in hshNew.
             foreach (string strKey in this.Keys)
             {
-                ((ESortedKVItemGoup)this[strKey]).SubstractOdds(0, ref hshNew);
+                ((ESortedKVItemGoup)this[strKey]).SubstractOdds(hshNew.Count, ref hshNew);
             }// end foreach
 
             //Neue Hashtable zusammensetzen
