@@ -155,6 +155,7 @@ namespace EDatevReplicatorSDDInterop
             try
             {
                 ppContact = _DataSourceMap.GetFirst();
+                DumpContact(true, ppContact);
                 return E_RESULT_CODES.eOK;
             }
             catch (Exception ex)
@@ -173,6 +174,7 @@ namespace EDatevReplicatorSDDInterop
             try
             {
                 ppContact = _DataSourceMap.GetNext();
+                DumpContact(false, ppContact);
                 m_strError = String.Empty;
                 return E_RESULT_CODES.eOK;
             }
