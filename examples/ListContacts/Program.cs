@@ -2,7 +2,6 @@
 // COM does, activates EDatevReplicatorSDDInterop, lists the contacts and lets the object go.
 // Arguments: [configuration XML] [filter], both empty by default.
 using System;
-using System.Reflection;
 using System.Runtime.InteropServices;
 using System.Threading;
 using EICOMContactLib;
