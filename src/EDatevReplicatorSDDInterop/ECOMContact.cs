@@ -387,9 +387,10 @@ namespace EDatevReplicatorSDDInterop
             get { 
                 try
                 {
-                    // Reads the second address directly via the enumerator; a null collection or
-                    // fewer than two addresses ends in the catch and null.
+                    // Reads the third address directly via the enumerator; a null collection or
+                    // fewer than three addresses ends in the catch and null.
                     var etor = m_sik.Anschriften.GetEnumerator();
+                    etor.MoveNext();
                     etor.MoveNext();
                     etor.MoveNext();
                     return etor.Current.PLZ;
@@ -411,6 +412,7 @@ namespace EDatevReplicatorSDDInterop
                 try
                 {
                     var etor = m_sik.Anschriften.GetEnumerator();
+                    etor.MoveNext();
                     etor.MoveNext();
                     etor.MoveNext();
                     return etor.Current.Strasse;
