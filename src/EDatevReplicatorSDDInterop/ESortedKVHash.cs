@@ -127,13 +127,12 @@ namespace EDatevReplicatorSDDInterop
                 // as the caps in SubstractOdds allow (12, 2, 3, 1).
                 string strLdap = (string)eldap[i];
                 EKVEntry kve = (EKVEntry)lst[i];
-                // Values and notes are concatenated as they are, without XML escaping, so a note
-                // containing '<' or '&' produces malformed XML.
+                // Values and notes are XML-escaped, so a note containing '<' or '&' stays text.
                 str += "<item>\n";
                 str = str + "\t<field>" + strLdap + "</field>\n";
-                str = str + "\t<value>" + kve.Nummer + "</value>\n";
+                str = str + "\t<value>" + System.Security.SecurityElement.Escape(kve.Nummer) + "</value>\n";
                 str = str + "\t<medium>" + kve.Medium.ToString() + "</medium>\n";
-                str = str + "\t<note>" + kve.Notiz + "</note>\n";
+                str = str + "\t<note>" + System.Security.SecurityElement.Escape(kve.Notiz) + "</note>\n";
                 str += "</item>\n";
             }// end for
             return str;

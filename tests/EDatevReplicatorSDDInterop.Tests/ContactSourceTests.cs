@@ -1,4 +1,5 @@
 using System.Linq;
+using System.Xml.Linq;
 using EICOMContactLib;
 using Xunit;
 using Server = EDatevReplicatorSDDInterop.EDatevReplicatorSDDInterop;
@@ -97,7 +98,7 @@ public class ContactSourceTests
         Store.Use(Store.Kontakt(Person, "Muster GmbH", 2, "",
             Store.Kommunikation(1, "089 987650", "Zentrale", 1),
             Store.Kommunikation(1, "089 987651", "Geschäftsleitung", 4),
-            Store.Kommunikation(5, "089 987659"),
+            Store.Kommunikation(5, "089 987659", "Fax &amp; Empfang"),
             Store.Kommunikation(3, "www.muster.example")));
         IContactSrv2 srv = Store.Open("<root><CommunicationDetailsAsDisplayName enabled=\"false\" /><CommunicationDetailsUseStdGl enabled=\"true\" /></root>");
         IECOMContact contact;
@@ -115,5 +116,6 @@ public class ContactSourceTests
         string xml = contact.GetFieldValue("custom0");
         Assert.Contains("<field>facsimileTelephoneNumber</field>\n\t<value>089 987659</value>", xml);
         Assert.Contains("<field>url</field>\n\t<value>www.muster.example</value>", xml);
+        Assert.Contains("Fax & Empfang", XElement.Parse(xml).Descendants("note").Select(note => note.Value));
     }
 }
