@@ -132,11 +132,17 @@ namespace EDatevReplicatorSDDInterop
 
             E_RESULT_CODES code;
             MessageFilter.Register();
-            // The parsed flags go into static EGlobals fields, so they persist into later sessions
-            // unless the next configuration sets them again.
-            ParseInputParameters(bstrElementName, bstrFilterExpression);
-            code = OpenSourceDatabasePrivate();
-            MessageFilter.Revoke();
+            try
+            {
+                // The parsed flags go into static EGlobals fields, so they persist into later sessions
+                // unless the next configuration sets them again.
+                ParseInputParameters(bstrElementName, bstrFilterExpression);
+                code = OpenSourceDatabasePrivate();
+            }
+            finally
+            {
+                MessageFilter.Revoke();
+            }
             return code;
         }
 
