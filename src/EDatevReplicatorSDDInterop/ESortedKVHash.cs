@@ -175,10 +175,10 @@ namespace EDatevReplicatorSDDInterop
 
             // Example: 15 phones keep entries 0 to 11 here, and entries 12 to 14 go to the new
             // group.
-            int iTelefon = 12;
-            int iFax = 2;
-            int iEMail = 3;
-            int iInternet = 1;
+            int iTelefon = EGlobals.KvHandledTelefon;
+            int iFax = EGlobals.KvHandledFax;
+            int iEMail = EGlobals.KvHandledEmail;
+            int iInternet = EGlobals.KvHandledInternet;
 
 
             //Beschränkung der Telefonnummern (max 12)
