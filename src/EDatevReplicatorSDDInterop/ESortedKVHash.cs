@@ -126,7 +126,7 @@ namespace EDatevReplicatorSDDInterop
                 // i-th field name of that kind. The field tables must have at least as many slots
                 // as the caps in SubstractOdds allow (12, 2, 3, 1).
                 string strLdap = (string)eldap[i];
-                EKVEntry kve = (EKVEntry)lst[i];
+                EKVEntry kve = lst[i];
                 // Values and notes are XML-escaped, so a note containing '<' or '&' stays text.
                 str += "<item>\n";
                 str = str + "\t<field>" + strLdap + "</field>\n";
@@ -249,7 +249,7 @@ namespace EDatevReplicatorSDDInterop
         {
             for (int i = 0; i < lstEntries.Count; i++)
             {
-                EKVEntry ent = (EKVEntry)lstEntries[i];
+                EKVEntry ent = lstEntries[i];
                 // All entries fall into this one key unless notes are used as display names and
                 // the note is non-empty.
                 string strCheckName = "<empty notiz>";
@@ -382,7 +382,7 @@ namespace EDatevReplicatorSDDInterop
 
             for (int i = 0; i < lst.Count; i++)
             {
-                EKVEntry kVE = (EKVEntry)lst[i];
+                EKVEntry kVE = lst[i];
                 //Das folgende if-Statement überspringt in der Liste alle Telefonnummern mit Spezial-Verwendungszweck,
                 //wenn gbCommunicationDetailsUseStdGl == true ist.
                 if (EGlobals.gbCommunicationDetailsUseStdGl == true && medium == KommunikationsMedium.Telefon && helpers.IstSpezialVerwendungszweck(kVE._Verwendungszwecke, kVE.Medium))

@@ -165,7 +165,7 @@ namespace EDatevReplicatorSDDInterop
           System.IntPtr lpInterfaceInfo)
         {
             // SERVERCALL_ISHANDLED
-            return (int)0;
+            return 0;
         }//HandleInComingCall
 
         int IOleMessageFilter.RetryRejectedCall(
@@ -174,14 +174,14 @@ namespace EDatevReplicatorSDDInterop
           int dwRejectType)
         {
             // SERVERCALL_RETRYLATER
-            if (dwRejectType == (int)2)
+            if (dwRejectType == 2)
             {
                 // Retry the thread call immediately if return >=0 & 
                 // <100
-                return (int)99;
+                return 99;
             }//if
             // Too busy; cancel call
-            return (int)-1;
+            return -1;
         }// RetryRejectedCall
 
         /// <summary>
@@ -193,7 +193,7 @@ namespace EDatevReplicatorSDDInterop
           int dwPendingType)
         {
             //Continue waiting for the reply
-            return (int)2;
+            return 2;
         }//MessagePending
 
         #endregion
