@@ -125,7 +125,7 @@ namespace EDatevReplicatorSDDInterop
         #region ---------------- IECOMContact members  ------------------------------------------
 
         /// <summary>  IECOMContactServer.OpenSourceDatabase: Logs on to the Contact Source Server and opens the database if it is not already open.. </summary>
-        public E_RESULT_CODES OpenSourceDatabase(string bstrElementName, string bstrFilterExpression)
+        public E_RESULT_CODES OpenSourceDatabase(string bstrConfiguration, string bstrFilterExpression)
         {
             FileVersionInfo myFileVersionInfo = FileVersionInfo.GetVersionInfo(System.Reflection.Assembly.GetExecutingAssembly().Location);
             _Logger.Info("{0} {1} {2}", myFileVersionInfo.FileVersion, myFileVersionInfo.InternalName, myFileVersionInfo.FileName);
@@ -136,7 +136,7 @@ namespace EDatevReplicatorSDDInterop
             {
                 // The parsed flags go into static EGlobals fields, so they persist into later sessions
                 // unless the next configuration sets them again.
-                ParseInputParameters(bstrElementName, bstrFilterExpression);
+                ParseInputParameters(bstrConfiguration, bstrFilterExpression);
                 code = OpenSourceDatabasePrivate();
             }
             finally
@@ -248,16 +248,16 @@ namespace EDatevReplicatorSDDInterop
 
         /// <summary>
         /// Stores the filter and reads both option flags from the configuration XML. An empty
-        /// element string leaves both flags at their current values. A null string throws, because
+        /// configuration leaves both flags at their current values. A null string throws, because
         /// Length is read without a check.
         /// </summary>
-        private void ParseInputParameters(string bstrElementName, string bstrFilterExpression)
+        private void ParseInputParameters(string bstrConfiguration, string bstrFilterExpression)
         {
             EGlobals.sFilterExpression = bstrFilterExpression;
 
-            if (bstrElementName.Length > 0)
+            if (bstrConfiguration.Length > 0)
             {
-                using (XmlReader reader = XmlReader.Create(new StringReader(bstrElementName)))
+                using (XmlReader reader = XmlReader.Create(new StringReader(bstrConfiguration)))
                     while (reader.Read())
                     {
                         /* relevant part of this structure is:
