@@ -1,7 +1,7 @@
 using System.Diagnostics.CodeAnalysis;
 
 /// <summary>
-/// Holds constants shared across the interop layer; the medium flag is fixed off here.
+/// Holds constants shared across the interop layer; the Mandanten flag is fixed off here.
 /// </summary>
 internal class EGlobals
 {
